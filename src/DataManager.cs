@@ -37,23 +37,12 @@ public class DataManager
 		{
 			return true;
 		}
-		int nHave = MoneyType.diamond == type ? dataAI.diamond : MoneyType.star == type ? dataAI.star : dataAI.cart;
-		if( nHave + n < 0 )
+		ref int nCount = ref ( MoneyType.diamond == type ? ref dataAI.diamond : ref ( MoneyType.star == type ? ref dataAI.star : ref dataAI.cart ) );
+		if( nCount + n < 0 )
 		{
 			return false;
 		}
-		if( MoneyType.diamond == type )
-		{
-			dataAI.diamond += n;
-		}
-		else if( MoneyType.star == type )
-		{
-			dataAI.star += n;
-		}
-		else
-		{
-			dataAI.cart += n;
-		}
+		nCount += n;
 		return true;
 	}
 
