@@ -16,7 +16,7 @@ public class BuyResourcePanel : PanelBase
 		if( DataManager.MoneyType.diamond == m_enBuyType )
 		{
 			UISprite uiSprite = transform.Find( "Spr_bg/Spr_word" ).GetComponent<UISprite>();
-			uiSprite.name = "noEnough_diamond";
+			uiSprite.spriteName = "noEnough_diamond";
 
 			UILabel labCount = transform.Find( "Spr_bg/Lab_tips0/Lab_tips1" ).GetComponent<UILabel>();
 			UILabel labPrice = transform.Find( "Spr_bg/Lab_tips0/Lab_tips1/Lab_tips2" ).GetComponent<UILabel>();

@@ -10,6 +10,7 @@ public class UILabel : MonoBehaviour
 
 public class UISprite : MonoBehaviour
 {
+	public string spriteName;
 }
 
 public class UIButton : MonoBehaviour

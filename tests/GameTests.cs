@@ -234,6 +234,7 @@ public class GameTests
 	{
 		Scene();
 		OpenBuyPanel( MoneyType.diamond, 59 );
+		Assert.Equal( "noEnough_diamond", m_root.transform.Find( BUY + "Spr_word" ).GetComponent<UISprite>().spriteName );
 		Assert.Equal( "60钻石", Text( TIPS ) );
 		Assert.Equal( "(6)元", Text( TIPS + "/Lab_tips2" ) );
 		Scene();
