@@ -4,13 +4,13 @@ public class CharacterListPanel : MonoBehaviour
 {
 	public static CharacterListPanel instance;
 	public static string accessName;
-	public static string boforeAccessName;
+	public static string beforeAccessName;
 
 	void Awake()
 	{
 		instance = this;
 		accessName = "CharacterListPanel";
-		boforeAccessName = "CharacterListPanel";
+		beforeAccessName = "CharacterListPanel";
 	}
 
 	public void OnRandOneCharacter()

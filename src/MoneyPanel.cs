@@ -176,13 +176,13 @@ public class MoneyPanel : MonoBehaviour
 	}
 
 
-    void disActiveUselseePanel()
+    void disActiveUselessPanel()
     {
 		if(CharacterListPanel.accessName.Equals("PetPanel")){
-			CharacterListPanel.boforeAccessName = "PetPanel";
+			CharacterListPanel.beforeAccessName = "PetPanel";
 			UIManager.getInstance().activePanel(CharacterListPanel.accessName,false,false,true,true);
 		}else if(CharacterListPanel.accessName.Equals("MainMissionPanel")){
-			CharacterListPanel.boforeAccessName = "MainMissionPanel";
+			CharacterListPanel.beforeAccessName = "MainMissionPanel";
 			UIManager.getInstance().activePanel(CharacterListPanel.accessName,false,false,true,true);
 		}else{
 			if (CharacterListPanel.accessName.Equals("ShopMarkPanel")
@@ -190,7 +190,7 @@ public class MoneyPanel : MonoBehaviour
 			    || CharacterListPanel.accessName.Equals("TaskPanel"))
 			{
 			} else {
-				CharacterListPanel.boforeAccessName = "CharacterListPanel";
+				CharacterListPanel.beforeAccessName = "CharacterListPanel";
 			}
 			UIManager.getInstance().activePanel(CharacterListPanel.accessName,false,false,false,false);
 		}
@@ -233,11 +233,11 @@ public class MoneyPanel : MonoBehaviour
     {
 		UIManager.getInstance ().activePanel (CharacterListPanel.accessName, false, true, false, false);
         string acstring = "CharacterListPanel";
-        if (CharacterListPanel.boforeAccessName.Equals("PetPanel"))
+        if (CharacterListPanel.beforeAccessName.Equals("PetPanel"))
         {
             acstring = "PetPanel";
         }
-        else if (CharacterListPanel.boforeAccessName.Equals("MainMissionPanel"))
+        else if (CharacterListPanel.beforeAccessName.Equals("MainMissionPanel"))
         {
             acstring = "MainMissionPanel";
         }
@@ -249,7 +249,7 @@ public class MoneyPanel : MonoBehaviour
 
 		UIManager.getInstance ().activePanel (acstring, true, true, false, false);
         CharacterListPanel.accessName = acstring;
-        CharacterListPanel.boforeAccessName = "CharacterListPanel";
+        CharacterListPanel.beforeAccessName = "CharacterListPanel";
 
         if( bRand )
         {
@@ -264,7 +264,7 @@ public class MoneyPanel : MonoBehaviour
     {
         if (CharacterListPanel.accessName != "RankListPanel")
         {
-            disActiveUselseePanel();
+            disActiveUselessPanel();
             UIManager.getInstance().activePanel("RankListPanel",true,false,false,false);
             CharacterListPanel.accessName = "RankListPanel";
         }
@@ -276,7 +276,7 @@ public class MoneyPanel : MonoBehaviour
 	{
 		if (CharacterListPanel.accessName != "TaskPanel")
 		{
-			disActiveUselseePanel();
+			disActiveUselessPanel();
 			UIManager.getInstance().activePanel("TaskPanel",true,false,false,false);
 			CharacterListPanel.accessName = "TaskPanel";
 		}

@@ -170,7 +170,7 @@ public class GameTests
 		Assert.True( Active( "CharacterListPanel" ) );
 
 		OnTaskPanel();
-		CharacterListPanel.boforeAccessName = "PetPanel";
+		CharacterListPanel.beforeAccessName = "PetPanel";
 		Click( TASK_BAR + "Btn_Back" );
 		Assert.True( Active( "PetPanel" ) );
 		Assert.False( Active( "CharacterListPanel" ) );
