@@ -99,21 +99,20 @@ public class MoneyPanel : MonoBehaviour
 
     public void OnUpdateWuXian()
     {
-        bool bWuXian=DataManager.instance.dataAI.m_bIsInfiniteResource ;
-        if ( bWuXian )
+        if ( DataManager.instance.dataAI.m_bIsInfiniteResource )
         {
-            UILabel m_labStar = transform.Find("TopLeftSprite1/MoneyStar").GetComponent<UILabel>();
-            m_labStar.gameObject.SetActive(false);
-            UILabel m_labStarWuXian = transform.Find("TopLeftSprite1/MoneyWuXian").GetComponent<UILabel>();
-            m_labStarWuXian.gameObject.SetActive(true);
-            UILabel m_labDiamond = transform.Find("TopLeftSprite2/MoneyDiamond").GetComponent<UILabel>();
-            m_labDiamond.gameObject.SetActive(false);
-            UILabel m_labDiaWuXian = transform.Find("TopLeftSprite2/MoneyDiamondWuXian").GetComponent<UILabel>();
-            m_labDiaWuXian.gameObject.SetActive(true);
-            UILabel m_labHeart = transform.Find("TopLeftSprite0/MoneyEnergy").GetComponent<UILabel>();
-            m_labHeart.gameObject.SetActive(false);
-            UILabel m_labHeartWuXian = transform.Find("TopLeftSprite0/EnergyWuXian").GetComponent<UILabel>();
-            m_labHeartWuXian.gameObject.SetActive(true);
+            UILabel labStar = transform.Find("TopLeftSprite1/MoneyStar").GetComponent<UILabel>();
+            labStar.gameObject.SetActive(false);
+            UILabel labStarWuXian = transform.Find("TopLeftSprite1/MoneyWuXian").GetComponent<UILabel>();
+            labStarWuXian.gameObject.SetActive(true);
+            UILabel labDiamond = transform.Find("TopLeftSprite2/MoneyDiamond").GetComponent<UILabel>();
+            labDiamond.gameObject.SetActive(false);
+            UILabel labDiaWuXian = transform.Find("TopLeftSprite2/MoneyDiamondWuXian").GetComponent<UILabel>();
+            labDiaWuXian.gameObject.SetActive(true);
+            UILabel labHeart = transform.Find("TopLeftSprite0/MoneyEnergy").GetComponent<UILabel>();
+            labHeart.gameObject.SetActive(false);
+            UILabel labHeartWuXian = transform.Find("TopLeftSprite0/EnergyWuXian").GetComponent<UILabel>();
+            labHeartWuXian.gameObject.SetActive(true);
         }
 
         if (transform.parent.name != "CharacterListPanel")
