@@ -37,7 +37,7 @@ public class MoneyPanel : MonoBehaviour
         m_btnBuyHeart = transform.Find("TopLeftSprite0/Button0").GetComponent<UIButton>();
 		m_btnQuest = transform.FindChild ("Sprite/QuestButton").GetComponent<UIButton>();
 		m_btnSetting = transform.FindChild("Sprite/SettingButton").GetComponent<UIButton>();
-		m_labQuestNum = m_btnQuest.gameObject.transform.FindChild("Sprite/TaskNum").GetComponent<UILabel>();
+		m_labQuestNum = m_btnQuest.transform.FindChild("Sprite/TaskNum").GetComponent<UILabel>();
         m_labHeart = m_btnBuyHeart.transform.parent.Find("MoneyEnergy").GetComponent<UILabel>();
 	}
 
@@ -374,7 +374,7 @@ public class MoneyPanel : MonoBehaviour
 			m_labQuestNum.text = n_num.ToString ();
 		}
 
-        GameObject go = m_labQuestNum.gameObject.transform.parent.gameObject;
+        GameObject go = m_labQuestNum.transform.parent.gameObject;
         if (go.activeSelf != b_isShowTip) 
         {
             go.SetActive(b_isShowTip);
@@ -383,7 +383,7 @@ public class MoneyPanel : MonoBehaviour
 
 	IEnumerator showGetMoneyEffect(string targetPath)
 	{
-		Transform target = transform.Find(targetPath).GetComponent<Transform>();
+		Transform target = transform.Find(targetPath);
 
 		string eName = "Effects-goumai";
 		string path = "prefab/" + eName;
@@ -395,7 +395,7 @@ public class MoneyPanel : MonoBehaviour
 				effectA = Instantiate(ResourceHelper.Load(path, "prefab")) as GameObject;
 			}
 			
-			effectA.transform.localPosition = target.transform.position;
+			effectA.transform.localPosition = target.position;
 			effectA.transform.localScale = Vector3.one;
 			effectA.name = eName;
 
