@@ -7,10 +7,6 @@ public class BuyResourcePanel : PanelBase
 	private int m_nBuyCount;
 	private int m_nNeedCount;
 
-	public BuyResourcePanel()
-	{
-	}
-
 	void Start()
 	{
 		if( DataManager.MoneyType.diamond == m_enBuyType )
@@ -76,22 +72,22 @@ public class BuyResourcePanel : PanelBase
 			{
 				if (SdkMgr.GetMgr().Pay.GetPayType() == SdkMgr.MbType.Telecom)
 				{
-					SdkMgr.GetMgr().Pay.Pay("diamond", false, 1, 10.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+					SdkMgr.GetMgr().Pay.Pay("diamond", false, 1, 10.0f, OnBuySuccessDo, string.Empty);
 				}
 				else
 				{
-					SdkMgr.GetMgr().Pay.Pay("diamond", false, 2, 10.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+					SdkMgr.GetMgr().Pay.Pay("diamond", false, 2, 10.0f, OnBuySuccessDo, string.Empty);
 				}
 			}
 			else
 			{
 				if (SdkMgr.GetMgr().Pay.GetPayType() == SdkMgr.MbType.Telecom)
 				{
-					SdkMgr.GetMgr().Pay.Pay("diamond", false, 0, 6.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+					SdkMgr.GetMgr().Pay.Pay("diamond", false, 0, 6.0f, OnBuySuccessDo, string.Empty);
 				}
 				else
 				{
-					SdkMgr.GetMgr().Pay.Pay("diamond", false, 1, 6.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+					SdkMgr.GetMgr().Pay.Pay("diamond", false, 1, 6.0f, OnBuySuccessDo, string.Empty);
 				}
 			}
 
@@ -101,9 +97,9 @@ public class BuyResourcePanel : PanelBase
 		{
 			if (SdkMgr.GetMgr().Pay.GetPayType() == SdkMgr.MbType.Telecom)
 			{
-				SdkMgr.GetMgr().Pay.Pay("star", false, 1, 6.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+				SdkMgr.GetMgr().Pay.Pay("star", false, 1, 6.0f, OnBuySuccessDo, string.Empty);
 			}else{
-				SdkMgr.GetMgr().Pay.Pay("star", false, 2, 6.0f, new CallBackEventHandler(OnBuySuccessDo), string.Empty);
+				SdkMgr.GetMgr().Pay.Pay("star", false, 2, 6.0f, OnBuySuccessDo, string.Empty);
 			}
 			
 		}
